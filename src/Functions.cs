@@ -91,6 +91,7 @@ namespace HERO_Utilities.Statics
                         // and height.
                         float _NewFontSize = Math.Min(_WidthFontSize, _HeigthFontSize);
                         if (_NewFontSize > pMaxFontSize) _NewFontSize = pMaxFontSize;
+                        if (_NewFontSize < pMinFontSize) _NewFontSize = pMinFontSize;
                         _NewFont = new Font(pStartingFont.Name, _NewFontSize, pStartingFont.Style);
                         Size _NewSize = TextRenderer.MeasureText(pText, _NewFont, pClientSize);
                         // After the estimate, the size steps down by 1 point until the text fits
