@@ -50,12 +50,12 @@ namespace HERO_Utilities.Tests
         /// <summary>Creates the control on the UI thread, inside the shown form.</summary>
         T Add<T>(Func<T> pCreate) where T : Control
         {
-            T _Control = (T)_Ui.Form.Invoke((Func<T>)(() =>
+            T _Control = On(_Ui.Form, () =>
             {
                 T _New = pCreate();
                 _Ui.Form.Controls.Add(_New);
                 return _New;
-            }));
+            });
             Assert.True(_Control.InvokeRequired);
             return _Control;
         }
@@ -184,7 +184,7 @@ namespace HERO_Utilities.Tests
         [Fact]
         public void Form_FromWorker()
         {
-            Form _Form = (Form)_Ui.Form.Invoke((Func<Form>)(() => { Form _New = new Form(); _New.Show(); return _New; }));
+            Form _Form = On(_Ui.Form, () => { Form _New = new Form(); _New.Show(); return _New; });
             ManualResetEvent _Closed = new ManualResetEvent(false);
             _Form.FormClosed += (s, e) => _Closed.Set();
 
