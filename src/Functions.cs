@@ -83,6 +83,8 @@ namespace HERO_Utilities.Statics
                     {
                         Font _MinFont = new Font(pStartingFont.Name, pMinFontSize, pStartingFont.Style);
                         Size _MinSize = TextRenderer.MeasureText(pText, _MinFont, pClientSize);
+                        _MinFont.Dispose();
+                        _MaxFont.Dispose();
 
                         //linear calculation of font size if max-servig size is displayed                    
                         float _WidthFontSize = pMinFontSize + ((pMaxFontSize - pMinFontSize) / (_MaxSize.Width - _MinSize.Width) * (pClientSize.Width - _MinSize.Width));
@@ -90,7 +92,9 @@ namespace HERO_Utilities.Statics
                         // The smaller of the two axis estimates wins, so the text fits both width
                         // and height.
                         float _NewFontSize = Math.Min(_WidthFontSize, _HeigthFontSize);
-                        if (_NewFontSize > pMaxFontSize) _NewFontSize = pMaxFontSize;
+                        // An axis whose size does not change between min and max (0/0) gives NaN;
+                        // the estimate then starts at max and the steps below find the size.
+                        if (float.IsNaN(_NewFontSize) || _NewFontSize > pMaxFontSize) _NewFontSize = pMaxFontSize;
                         if (_NewFontSize < pMinFontSize) _NewFontSize = pMinFontSize;
                         _NewFont = new Font(pStartingFont.Name, _NewFontSize, pStartingFont.Style);
                         Size _NewSize = TextRenderer.MeasureText(pText, _NewFont, pClientSize);
@@ -99,14 +103,18 @@ namespace HERO_Utilities.Statics
                         // measurement actually scales.
                         while ((_NewSize.Width > pClientSize.Width || _NewSize.Height > pClientSize.Height) && _NewFont.Size > pMinFontSize)
                         {
+                            Font _OldFont = _NewFont;
                             _NewFont = new Font(_NewFont.Name, _NewFont.Size - 1, _NewFont.Style);
+                            _OldFont.Dispose();
                             _NewSize = TextRenderer.MeasureText(pText, _NewFont, pClientSize);
                         }
                         // A 1-point step can overshoot below the minimum, so the size is clamped
                         // back up, even if the text then overflows the box.
                         if (_NewFont.Size < pMinFontSize)
                         {
+                            Font _OldFont = _NewFont;
                             _NewFont = new Font(_NewFont.Name, pMinFontSize, _NewFont.Style);
+                            _OldFont.Dispose();
                         }
 
                     }
@@ -158,6 +166,7 @@ namespace HERO_Utilities.Statics
                 {
                     _Return = true;
                 }
+                _RegistryKey.Close();
 
                 return _Return;
             }

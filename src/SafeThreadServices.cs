@@ -141,12 +141,22 @@ namespace HERO_Utilities.Statics
                 throw ex;
             }
         }
+        private delegate void SafeAppendTextDelegate(Control pControl, string pText, string pSeparator, bool pAsync);
         public static void AppendText(Control pControl, string pText, string pSeparator, bool pAsync)
         {
             try
             {
-                // The current text is read on the calling thread, before the write is marshalled,
-                // so two appends racing from different threads can lose one of the updates.
+                // The current text is read on the control's thread, in the order the appends were
+                // queued, so appends from any thread never lose one another.
+                if (pControl.InvokeRequired)
+                {
+                    SafeAppendTextDelegate ssd = new SafeAppendTextDelegate(AppendText);
+                    if (pAsync)
+                        pControl.BeginInvoke(ssd, new Object[] { pControl, pText, pSeparator, pAsync });
+                    else
+                        pControl.Invoke(ssd, new Object[] { pControl, pText, pSeparator, pAsync });
+                    return;
+                }
                 String _Writetext = pControl.Text;
                 // A separator is added only between existing text and new text, so an empty
                 // control never starts with a separator. For example, "a" with "b" and separator

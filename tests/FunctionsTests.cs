@@ -43,6 +43,8 @@ namespace HERO_Utilities.Tests
             // Text that fits nowhere gets the minimum, also where the linear estimate falls below zero.
             Assert.Equal(6f, Functions.GetFitToSizeFont(_StartFont, 30f, 6f, "A caption far too long for so small a box", new Size(20, 8)).Size);
             Assert.Equal(6f, Functions.GetFitToSizeFont(_StartFont, 30f, 6f, "A caption far too long for so small a box", new Size(5, 5)).Size);
+            // A lone line break measures 0 wide at every size, so the width estimate is 0/0.
+            Assert.Equal(6f, Functions.GetFitToSizeFont(_StartFont, 30f, 6f, "\n", new Size(0, 0)).Size);
         }
 
         [Fact]

@@ -94,6 +94,10 @@ namespace HERO_Utilities.Tests
             Assert.Equal("ab;cd", On(_Box, () => _Box.Text));
             SafeThreadServices.AppendText(_Box, "e", "-", true);
             Assert.Equal("ab;cd-e", On(_Box, () => _Box.Text));
+            // Appends queued one after another, with no wait between them, all stay.
+            SafeThreadServices.AppendText(_Box, "f", true);
+            SafeThreadServices.AppendText(_Box, "g", true);
+            Assert.Equal("ab;cd-efg", On(_Box, () => _Box.Text));
             SafeThreadServices.WriteText(_Box, "z", true);
             Assert.Equal("z", On(_Box, () => _Box.Text));
         }
