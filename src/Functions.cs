@@ -1,14 +1,13 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using System.Data;
 using Microsoft.Win32;
 
 namespace HERO_Utilities.Statics
 {
     /// <summary>
     /// Hero Utilities
-    /// Funtions Class
+    /// Functions Class
     /// </summary>
     public static class Functions
     {
@@ -88,10 +87,10 @@ namespace HERO_Utilities.Statics
 
                         //linear calculation of font size if max-servig size is displayed                    
                         float _WidthFontSize = pMinFontSize + ((pMaxFontSize - pMinFontSize) / (_MaxSize.Width - _MinSize.Width) * (pClientSize.Width - _MinSize.Width));
-                        float _HeigthFontSize = pMinFontSize + ((pMaxFontSize - pMinFontSize) / (_MaxSize.Height - _MinSize.Height) * (pClientSize.Height - _MinSize.Height));
+                        float _HeightFontSize = pMinFontSize + ((pMaxFontSize - pMinFontSize) / (_MaxSize.Height - _MinSize.Height) * (pClientSize.Height - _MinSize.Height));
                         // The smaller of the two axis estimates wins, so the text fits both width
                         // and height.
-                        float _NewFontSize = Math.Min(_WidthFontSize, _HeigthFontSize);
+                        float _NewFontSize = Math.Min(_WidthFontSize, _HeightFontSize);
                         // An axis whose size does not change between min and max (0/0) gives NaN;
                         // the estimate then starts at max and the steps below find the size.
                         if (float.IsNaN(_NewFontSize) || _NewFontSize > pMaxFontSize) _NewFontSize = pMaxFontSize;
@@ -130,7 +129,7 @@ namespace HERO_Utilities.Statics
         }
 
         /// <summary>
-        /// ///Determines whether this program is a 64-bit process
+        /// Determines whether this program is a 64-bit process
         /// </summary>
         /// <returns>bool</returns>
         public static bool IsRunningAt64Bit()
