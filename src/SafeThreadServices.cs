@@ -40,7 +40,7 @@ namespace HERO_Utilities.Statics
                 // arguments, and on the second pass the direct branch runs.
                 if (pControl.InvokeRequired)
                 {
-                    // The delegate binds to the three-argument overload's signature only, so the
+                    // The delegate matches only the two-argument overload's signature, so the
                     // re-invoked call always takes the synchronous branch on the UI thread. pAsync
                     // only affects the first, cross-thread hop.
                     SafeSetProgressBarValueDelegate ssd = new SafeSetProgressBarValueDelegate(SetProgressBarValue);
@@ -386,7 +386,7 @@ namespace HERO_Utilities.Statics
                     {
                         // This performs the actual measuring and font swap, and runs only on the
                         // UI thread because TextRenderer and Font assignment belong there.
-                        HERO_Utilities.Statics.Functions.WriteFitToSizeText(pControl, pMaxFontSize, pMinFontSize, pText);  
+                        Functions.WriteFitToSizeText(pControl, pMaxFontSize, pMinFontSize, pText);  
                     }                              
                 }
                 catch (Exception ex)
@@ -588,12 +588,12 @@ namespace HERO_Utilities.Statics
             }
         }
 
-        public delegate void SafeSetWindowStateFormDelegate(System.Windows.Forms.Form pFrm, System.Windows.Forms.FormWindowState pState);
-        public static void SetFormWindowState(System.Windows.Forms.Form pFrm, System.Windows.Forms.FormWindowState pState)
+        public delegate void SafeSetWindowStateFormDelegate(Form pFrm, FormWindowState pState);
+        public static void SetFormWindowState(Form pFrm, FormWindowState pState)
         {
             SetFormWindowState(pFrm, pState, false);
         }        
-        public static void SetFormWindowState(System.Windows.Forms.Form pFrm, System.Windows.Forms.FormWindowState pState, bool pAsync)
+        public static void SetFormWindowState(Form pFrm, FormWindowState pState, bool pAsync)
         {
             try
             {
